@@ -247,6 +247,8 @@ public class AvDu : Microsoft.Xna.Framework.Game
     #region les method gerant les var sound
     public void PlayMusicIfNotAlreadyPlaying(string cueName)
     {
+        if (m_musicCue == null || m_musicCue.Name != cueName)
+            PlayMusic(cueName);
     }
 
     /// <summary>

@@ -109,7 +109,9 @@ class MainMenuScreen : MenuScreen
             MenuEntries.Insert(3, continu3);
         }
 
-        AvDu.Inst.PlayMusicIfNotAlreadyPlaying("intromaster");
+        // Only while nothing covers the menu, so the story and minigames keep their own music.
+        if (!coveredByOtherScreen)
+            AvDu.Inst.PlayMusicIfNotAlreadyPlaying("intromaster");
         base.Update(gameTime, inputState, otherScreenHasFocus, coveredByOtherScreen);
     }
 

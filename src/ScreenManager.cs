@@ -131,7 +131,7 @@ using Microsoft.Xna.Framework.Media;
 
             AvDu.Inst.SpriteBatch.Begin();
             // The alpha cast to byte keeps only the low 8 bits, so callers clamp to 0..255.
-            AvDu.Inst.SpriteBatch.Draw(AvDu.Inst.texBlank, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (byte)alpha));
+            AvDu.Inst.SpriteBatch.Draw(AvDu.Inst.texBlank, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (int)(byte)alpha));
             AvDu.Inst.SpriteBatch.End();
         }
     }

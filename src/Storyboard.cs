@@ -237,6 +237,7 @@ public class Storyboard
         if (exact == int.MaxValue && max == int.MaxValue)
         {
             exact = min;
+            exactIdx = minIdx;
         }
 
         if (exact != int.MaxValue)
