@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -43,10 +44,13 @@ static class GameRun
             game.Components.Add(new Driver(game, script(game)));
             game.Run();
         }
-        // MonoGame 3.8.3 queues the disposed game's GL context for deletion by the next game's
-        // loop, after the display it belongs to is gone, which crashes. Dropping it (a small leak)
-        // lets the tests run one game after another in one process.
+        // MonoGame 3.8.3 expects one game a process: it queues the disposed game's GL context for
+        // deletion by the next game's loop, after its display is gone (a crash), and it shuts
+        // OpenAL down without marking sound as uninitialised. Dropping the context (a small leak)
+        // and clearing the mark lets the tests run one game after another.
         ((List<IntPtr>)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic);
+        soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
     }
 
     public static string NewSaveFolder()
