@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
@@ -24,6 +25,16 @@ public class ScareTests
         Assert.Null(ScareChallengeManager.CheckForScare(50));
         Assert.NotNull(ScareChallengeManager.CheckForScare(80));
         ScareChallengeManager.StartFromBeginning();
+    }
+
+    [Fact]
+    public void RandomIntIncludesBothEnds()
+    {
+        // RandomScary and the gun sounds count on every value from min to max.
+        HashSet<int> seen = new HashSet<int>();
+        for (int i = 0; i < 1000; i++)
+            seen.Add(MathH.RandomInt(1, 6));
+        Assert.Equal(new HashSet<int> { 1, 2, 3, 4, 5, 6 }, seen);
     }
 
     [Fact]
