@@ -144,6 +144,33 @@ static class GameRun
     }
 
     /// <summary>
+    /// From the main menu, the story at sitNum, and A pressed there.
+    /// </summary>
+    public static IEnumerable PressAAt(int sitNum)
+    {
+        yield return ToMainMenu();
+        StartStoryAt(sitNum);
+        yield return Press(Buttons.A);
+    }
+
+    /// <summary>
+    /// True when the game ends itself before the script and 300 more frames are over.
+    /// </summary>
+    public static bool Exits(Func<AvDu, IEnumerable> script)
+    {
+        bool scriptEnded = false;
+        Play(game => ThenEnd(script(game), () => scriptEnded = true));
+        return !scriptEnded;
+    }
+
+    static IEnumerable ThenEnd(IEnumerable script, Action end)
+    {
+        yield return script;
+        yield return Frames(300);
+        end();
+    }
+
+    /// <summary>
     /// Presses a choice and waits for the fade to bring the story to situation sitNum.
     /// </summary>
     public static IEnumerable Choose(Buttons button, int sitNum)

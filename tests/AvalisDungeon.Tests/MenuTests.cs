@@ -63,9 +63,7 @@ public class MenuTests
 
     IEnumerable BuyScript(AvDu game)
     {
-        yield return GameRun.ToMainMenu();
-        GameRun.StartStoryAt(37);
-        yield return GameRun.Press(Buttons.A);
+        yield return GameRun.PressAAt(37);
         yield return GameRun.Until(() => GameRun.Top() is BuyScreen, 60);
 
         yield return GameRun.Press(Buttons.A);
@@ -81,16 +79,12 @@ public class MenuTests
     [Fact]
     public void QuitEndsTheProgram()
     {
-        bool scriptEnded = false;
-        GameRun.Play(game => QuitScript(() => scriptEnded = true));
-        Assert.False(scriptEnded);
+        Assert.True(GameRun.Exits(QuitScript));
     }
 
-    IEnumerable QuitScript(System.Action end)
+    IEnumerable QuitScript(AvDu game)
     {
         yield return GameRun.ToMainMenu();
         yield return Choose(4);
-        yield return GameRun.Frames(60);
-        end();
     }
 }

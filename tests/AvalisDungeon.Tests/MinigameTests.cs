@@ -43,9 +43,7 @@ public class MinigameTests
 
     IEnumerable Minigame2Script(AvDu game)
     {
-        yield return GameRun.ToMainMenu();
-        GameRun.StartStoryAt(10);
-        yield return GameRun.Press(Buttons.A);
+        yield return GameRun.PressAAt(10);
         yield return GameRun.Until(() => GameRun.Top() is Minigame2Screen, 60);
         PlaceEnemies((Minigame2Screen)GameRun.Top(), new Vector2(250, 360));
         yield return GameRun.Until(() => GameRun.Top() is GamePlayScreen, 5);
@@ -68,9 +66,7 @@ public class MinigameTests
 
     IEnumerable Minigame1Script(AvDu game)
     {
-        yield return GameRun.ToMainMenu();
-        GameRun.StartStoryAt(20);
-        yield return GameRun.Press(Buttons.A);
+        yield return GameRun.PressAAt(20);
         yield return GameRun.Until(() => GameRun.Top() is Minigame1Screen, 60);
         Minigame1Screen minigame = (Minigame1Screen)GameRun.Top();
 

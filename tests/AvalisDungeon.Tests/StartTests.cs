@@ -23,16 +23,7 @@ public class StartTests
     [Fact]
     public void BOnTheIntroEndsTheProgram()
     {
-        bool scriptEnded = false;
-        GameRun.Play(game => BScript(() => scriptEnded = true));
-        Assert.False(scriptEnded);
-    }
-
-    IEnumerable BScript(System.Action end)
-    {
-        GameRun.Hold(Buttons.B, true);
-        yield return GameRun.Frames(300);
-        end();
+        Assert.True(GameRun.Exits(game => { GameRun.Hold(Buttons.B, true); return GameRun.Frames(1); }));
     }
 
     [Fact]

@@ -137,9 +137,7 @@ public class StoryTests
 
     IEnumerable TrialScript(AvDu game)
     {
-        yield return GameRun.ToMainMenu();
-        GameRun.StartStoryAt(37);
-        yield return GameRun.Press(Buttons.A);
+        yield return GameRun.PressAAt(37);
         yield return GameRun.Until(() => GameRun.Top() is BuyScreen, 60);
         Assert.Equal(38, GameRun.SitNum());
 
