@@ -7,7 +7,7 @@ using Microsoft.Xna.Framework.Input;
 /// </summary>
 public class InputState
 {
-    public const int MaxInputs = 4;
+    const int MaxInputs = 4;
 
     public GamePadState[] m_currentGamePadStates = new GamePadState[MaxInputs];
     GamePadState[] m_lastGamePadStates = new GamePadState[MaxInputs];

@@ -35,22 +35,28 @@ static class GameRun
     {
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", saveFolder ?? NewSaveFolder());
         Guide.SimulateTrialMode = true;
-        using (AvDu game = new AvDu())
+        try
         {
-            s_pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
-            Hold(Buttons.LeftTrigger, false);
-            Hold(Buttons.RightTrigger, false);
-            game.IsFixedTimeStep = false;
-            game.Components.Add(new Driver(game, script(game)));
-            game.Run();
+            using (AvDu game = new AvDu())
+            {
+                s_pad = SDL_JoystickOpen(SDL_JoystickAttachVirtual(1, 6, 15, 0));
+                Hold(Buttons.LeftTrigger, false);
+                Hold(Buttons.RightTrigger, false);
+                game.IsFixedTimeStep = false;
+                game.Components.Add(new Driver(game, script(game)));
+                game.Run();
+            }
         }
-        // MonoGame 3.8.3 expects one game a process: it queues the disposed game's GL context for
-        // deletion by the next game's loop, after its display is gone (a crash), and it shuts
-        // OpenAL down without marking sound as uninitialised. Dropping the context (a small leak)
-        // and clearing the mark lets the tests run one game after another.
-        ((List<IntPtr>)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
-        FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic);
-        soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
+        finally
+        {
+            // MonoGame 3.8.3 expects one game a process: it queues the disposed game's GL context
+            // for deletion by the next game's loop, after its display is gone (a crash), and it
+            // shuts OpenAL down without marking sound as uninitialised. Dropping the context (a
+            // small leak) and clearing the mark lets the tests run one game after another.
+            ((List<IntPtr>)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+            FieldInfo soundState = typeof(SoundEffect).GetField("_systemState", BindingFlags.Static | BindingFlags.NonPublic);
+            soundState.SetValue(null, Enum.ToObject(soundState.FieldType, 0));
+        }
     }
 
     public static string NewSaveFolder()
