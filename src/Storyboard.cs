@@ -78,8 +78,8 @@ public class Storyboard
     }
 
     /// <summary>
-    /// Holds the last key before the first key, linearly interpolates between surrounding keys, and
-    /// yields zero with no keys.
+    /// Holds the first key before the first key and the last key after the last, linearly
+    /// interpolates between surrounding keys, and yields zero with no keys.
     /// </summary>
     private void CalculateShake(int time, out float shake)
     {
@@ -113,10 +113,15 @@ public class Storyboard
             }
         }
 
-        // No key is at or after the time, so the last earlier key is held.
+        // No key is at or after the time, so the last earlier key is held; with no key at or
+        // before it, the first key is held.
         if (exact == int.MaxValue && max == int.MaxValue)
         {
             exact = min;
+        }
+        else if (exact == int.MaxValue && min == int.MaxValue)
+        {
+            exact = max;
         }
         
         if (exact != int.MaxValue)
@@ -173,6 +178,10 @@ public class Storyboard
         if (exact == int.MaxValue && max == int.MaxValue)
         {
             exact = min;
+        }
+        else if (exact == int.MaxValue && min == int.MaxValue)
+        {
+            exact = max;
         }
 
         if (exact != int.MaxValue)

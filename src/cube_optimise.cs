@@ -196,8 +196,8 @@ public class OptimizedCube {
 	 private static Vector3 identity_btmRightBack  = new Vector3(1,-1,1);
 
                         
-   private static Vector3 normalFront   = new Vector3( 0, 0, 1);
-   private static Vector3 normalBack    = new Vector3( 0, 0,-1);
+   private static Vector3 normalFront   = new Vector3( 0, 0,-1);
+   private static Vector3 normalBack    = new Vector3( 0, 0, 1);
    private static Vector3 normalTop     = new Vector3( 0, 1, 0);
    private static Vector3 normalBottom  = new Vector3( 0,-1, 0);
    private static Vector3 normalLeft    = new Vector3(-1, 0, 0);

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
 
@@ -38,7 +39,7 @@ public class ScareTests
     }
 
     [Fact]
-    public void TheStoryboardInterpolatesBetweenKeysAndHoldsPastTheLast()
+    public void TheStoryboardInterpolatesBetweenKeysAndHoldsBeforeTheFirstAndPastTheLast()
     {
         Storyboard storyboard = new Storyboard(5);
         storyboard.AddCameraItem(0, new StoryboardCameraItem(new Vector3(0, 0, -100), new Vector2(0, 0)));
@@ -62,6 +63,23 @@ public class ScareTests
         Assert.Equal(new Vector3(10, 20, 5), target);
         Assert.Equal(Color.White, color);
         Assert.Equal(4, shake);
+
+        Storyboard late = new Storyboard(0);
+        late.AddCameraItem(0, new StoryboardCameraItem(new Vector3(0, 0, -100), new Vector2(0, 0)));
+        late.AddColorItem(5, new StoryboardColorItem(Color.White));
+        late.AddShakeItem(5, new StoryboardShakeItem(3));
+        late.CalculateVisuals(0, out position, out target, out color, out shake);
+        Assert.Equal(Color.White, color);
+        Assert.Equal(3, shake);
+    }
+
+    [Fact]
+    public void EveryCubeFaceIsLitFromOutside()
+    {
+        // The scary image is a cube's front face, lit by the effect's default lighting.
+        OptimizedCube cube = new OptimizedCube(new CUBE_SETUP(1, 1, 1, 1), new Vector3(64, 36, 1), new Vector3(-64, -36, 0), 0, 0, 0, 0, 0);
+        foreach (VertexPositionNormalTexture vertex in cube.Vertices())
+            Assert.True(Vector3.Dot(vertex.Normal, vertex.Position - cube.Position) > 0, vertex.ToString());
     }
 
     [Fact]
