@@ -151,6 +151,12 @@ using Microsoft.Xna.Framework.Media;
                 m_timeLeftToDisplayUnlock -= 1;
             }
         }
+        public override void UnloadContent()
+        {
+            m_texNow.Unload();
+            if (m_texLast != null)
+                m_texLast.Unload();
+        }
         public override void HandleInput(InputState input)
         {
             m_currentFrameNum += 1;

@@ -104,9 +104,8 @@ using Microsoft.Xna.Framework.Media;
             // screen.
             int y = MathH.RandomInt(72, 648);
             float rotSpeed = MathH.RandomFloat(0.2f, 0.4f);
-            // This branch sets the sign of the spin, and it is decided only by what RandomInt(0,0)
-            // returns.
-            if(MathH.RandomInt(0,0) == 0){
+            // This branch sets the sign of the spin, one way or the other at even odds.
+            if(MathH.RandomInt(0,1) == 0){
                 rotSpeed = -rotSpeed;
             }
             // 7 is a little more than 2π, so any starting angle is possible.
@@ -120,7 +119,7 @@ using Microsoft.Xna.Framework.Media;
             int x = MathH.RandomInt(minX, maxX);
             int y = MathH.RandomInt(72, 648);
             float rotSpeed = MathH.RandomFloat(0.015f, 0.035f);
-            if(MathH.RandomInt(0,0) == 0){
+            if(MathH.RandomInt(0,1) == 0){
                 rotSpeed = -rotSpeed;
             }
             float rot = MathH.RandomFloat(0f, 7f);

@@ -96,10 +96,6 @@ public class ScareMinigameScreen : MenuScreen
             return;
 
 
-        // TransitionAlpha runs 0..255, so the volume follows the fade-out from 1 down to 0.
-        seiScary.Volume = (this.TransitionAlpha * 1.0f) / 255.0f;
-
-
         // Only a fresh press of one of the four shoulder or trigger buttons is judged; any other
         // button counts as no press, and the countdown goes on.
         if (input.IsNewButtonPress(Buttons.LeftShoulder, m_controllingPlayer) ||
@@ -184,6 +180,8 @@ public class ScareMinigameScreen : MenuScreen
     {
         m_texColorOverlay.Dispose();
         m_texColorBlack.Dispose();
+        m_effect.Dispose();
+        depthBufferState.Dispose();
 
         seiScary.Dispose();
     }
@@ -299,6 +297,10 @@ public class ScareMinigameScreen : MenuScreen
             }
 
         }
+        // TransitionAlpha runs 0..255, so the volume follows the fade-out from 1 down to 0. It is
+        // set in Draw, which still runs during the transition off, when HandleInput does not.
+        seiScary.Volume = (this.TransitionAlpha * 1.0f) / 255.0f;
+
         // Black layer drawn with 255-TransitionAlpha opacity so the screen fades to black during
         // the one-second transition off.
         if (TransitionAlpha != 255)
