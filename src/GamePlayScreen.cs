@@ -38,18 +38,18 @@ using Microsoft.Xna.Framework.Media;
         {
             // Remembers where death happened, so pressing A on situation 12 returns there.
             m_sitNumAfterDeath1 = m_sitNum;
-            m_sitNum = 12;
+            m_sitNum = AvDu.SITNUM_DEATH1;
             m_buttonPressFrameNum = -1;
             m_currentFrameNum = 0;
-            refreshFromSitNum(new TexMan(AvDu.Inst.Situations[12].imageName));
+            refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.SITNUM_DEATH1].imageName));
         }
         public void GotoDeath2()
         {
             m_buttonPressFrameNum = m_currentFrameNum;
-            m_sitNum = 13;
+            m_sitNum = AvDu.SITNUM_FINAL_DEATH;
             m_buttonPressFrameNum = -1;
             m_currentFrameNum = 0;
-            refreshFromSitNum(new TexMan(AvDu.Inst.Situations[13].imageName));
+            refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.SITNUM_FINAL_DEATH].imageName));
         }
 
         void refreshFromSitNum(TexMan texNow)
@@ -77,7 +77,7 @@ using Microsoft.Xna.Framework.Media;
             }
             // Unlock flags are saved only the first time, so the save is not rewritten on every
             // visit.
-            if (m_sitNum == 40)
+            if (m_sitNum == AvDu.SITNUM_CONTINUE)
             {
                 if (!AvDu.Inst.savedData.unlockedContinue)
                 {
@@ -85,7 +85,7 @@ using Microsoft.Xna.Framework.Media;
                     AvDu.Inst.savedData.Save();
                 }
             }
-            if (m_sitNum == 65)
+            if (m_sitNum == AvDu.SITNUM_CONTINUE_2)
             {
                 if (!AvDu.Inst.savedData.unlockedContinue2)
                 {
@@ -93,7 +93,7 @@ using Microsoft.Xna.Framework.Media;
                     AvDu.Inst.savedData.Save();
                 }
             }
-            if (m_sitNum == 999)
+            if (m_sitNum == AvDu.SITNUM_CONTINUE_3)
             {
                 if (!AvDu.Inst.savedData.unlockedContinue3)
                 {
@@ -103,22 +103,22 @@ using Microsoft.Xna.Framework.Media;
             }
             // These situations hand off to a minigame. Its constructor arguments are the 0-based
             // win and lose situations, and this screen exits.
-            if (m_sitNum == 26)
+            if (m_sitNum == AvDu.SITNUM_MINIGAME1_START)
             {
                 ExitScreen();
-                AvDu.Inst.ScreenManager.AddScreen(new Minigame1Screen(m_playerIndex, false, 23, 25), m_playerIndex);
+                AvDu.Inst.ScreenManager.AddScreen(new Minigame1Screen(m_playerIndex, false, AvDu.SITNUM_MINIGAME1_WIN, AvDu.SITNUM_MINIGAME1_LOSE), m_playerIndex);
                 return;
             }
-            if (m_sitNum == 998)
+            if (m_sitNum == AvDu.SITNUM_MINIGAME2_START)
             {
                 ExitScreen();
-                AvDu.Inst.ScreenManager.AddScreen(new Minigame1Screen(m_playerIndex, true, 998, 998), m_playerIndex);
+                AvDu.Inst.ScreenManager.AddScreen(new Minigame1Screen(m_playerIndex, true, AvDu.SITNUM_MINIGAME2_WIN, AvDu.SITNUM_MINIGAME2_LOSE), m_playerIndex);
                 return;
             }
-            if (m_sitNum == 22)
+            if (m_sitNum == AvDu.SITNUM_MINIGAME3_START)
             {
                 ExitScreen();
-                AvDu.Inst.ScreenManager.AddScreen(new Minigame2Screen(m_playerIndex, 11, 21), m_playerIndex);
+                AvDu.Inst.ScreenManager.AddScreen(new Minigame2Screen(m_playerIndex, AvDu.SITNUM_MINIGAME3_WIN, AvDu.SITNUM_MINIGAME3_LOSE), m_playerIndex);
                 return;
             }
             // In trial mode the buy screen is stacked on top, and this screen stays underneath.
@@ -164,7 +164,7 @@ using Microsoft.Xna.Framework.Media;
             {
                 // A is always accepted on situations 12, 13 and 99 even when they have no A link;
                 // those are handled specially after the fade.
-                if (input.IsNewButtonPress(Buttons.A, m_playerIndex) && (AvDu.Inst.Situations[m_sitNum].a > 0 || m_sitNum == 12 || m_sitNum == 13 || m_sitNum == 99))
+                if (input.IsNewButtonPress(Buttons.A, m_playerIndex) && (AvDu.Inst.Situations[m_sitNum].a > 0 || m_sitNum == AvDu.SITNUM_DEATH1 || m_sitNum == AvDu.SITNUM_FINAL_DEATH || m_sitNum == AvDu.SITNUM_ENDOFGAME))
                 {
                     m_buttonPressed = Buttons.A;
                     m_buttonPressFrameNum = m_currentFrameNum;
@@ -194,7 +194,7 @@ using Microsoft.Xna.Framework.Media;
                 // The jump happens only after the fade has fully reached black.
                 if (m_currentFrameNum - m_buttonPressFrameNum >= FADE_LENGTH)
                 {
-                    if (m_sitNum == 12 && m_buttonPressed == Buttons.A)
+                    if (m_sitNum == AvDu.SITNUM_DEATH1 && m_buttonPressed == Buttons.A)
                     {
                         m_sitNum = m_sitNumAfterDeath1;
                         refreshFromSitNum(new TexMan(AvDu.Inst.Situations[m_sitNum].imageName));
@@ -204,7 +204,7 @@ using Microsoft.Xna.Framework.Media;
                     }
                     // A on these ends the story and removes the screen without loading another
                     // situation.
-                    if (m_sitNum == 13 || m_sitNum == 99)
+                    if (m_sitNum == AvDu.SITNUM_FINAL_DEATH || m_sitNum == AvDu.SITNUM_ENDOFGAME)
                     {
                         if (m_buttonPressed == Buttons.A)
                         {

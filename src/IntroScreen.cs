@@ -141,7 +141,7 @@ class IntroScreen : GameScreen
                 AvDu.Inst.StorageDevice = StorageDevice.EndShowSelector(m_storageDeviceRequestResult);
                 if (AvDu.Inst.StorageDevice != null && AvDu.Inst.StorageDevice.IsConnected)
                 {
-                    m_openContainerRequestResult = AvDu.Inst.StorageDevice.BeginOpenContainer("Ghouls N Gals", null, null);
+                    m_openContainerRequestResult = AvDu.Inst.StorageDevice.BeginOpenContainer(AvDu.CONTAINER_NAME, null, null);
                     m_containerOpenStarted = true;
                 }
                 else

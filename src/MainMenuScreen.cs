@@ -127,42 +127,42 @@ class MainMenuScreen : MenuScreen
     void newGameMenuEntrySelected(object sender, PlayerIndexEventArgs e)
     {
         ScareChallengeManager.StartFromBeginning();
-        startGame(0, e);
+        startGame(AvDu.SITNUM_DEBUT, e);
     }
 
     void continuMenuEntrySelected(object sender, PlayerIndexEventArgs e)
     {
         ScareChallengeManager.StartFromCheckpoint1();
-        startGame(40, e);
+        startGame(AvDu.SITNUM_CONTINUE, e);
     }
 
     void continu2MenuEntrySelected(object sender, PlayerIndexEventArgs e)
     {
         ScareChallengeManager.StartFromCheckpoint2();
-        startGame(65, e);
+        startGame(AvDu.SITNUM_CONTINUE_2, e);
     }
 
     void continu3MenuEntrySelected(object sender, PlayerIndexEventArgs e)
     {
         // BONUS LEVEL 2
-        startGame(999, e);
+        startGame(AvDu.SITNUM_CONTINUE_3, e);
     }
 
     void startGame(int sitNum, PlayerIndexEventArgs e)
     {
         // sitNum 26, 998 and 22 open a minigame screen instead of GamePlayScreen; every other
         // value starts GamePlayScreen at that number.
-        if (sitNum == 26)
+        if (sitNum == AvDu.SITNUM_MINIGAME1_START)
         {
-            ScreenManager.AddScreen(new Minigame1Screen(e.PlayerIndex, false, 23, 25), e.PlayerIndex); // act_15
+            ScreenManager.AddScreen(new Minigame1Screen(e.PlayerIndex, false, AvDu.SITNUM_MINIGAME1_WIN, AvDu.SITNUM_MINIGAME1_LOSE), e.PlayerIndex); // act_15
         }
-        else if (sitNum == 998)
+        else if (sitNum == AvDu.SITNUM_MINIGAME2_START)
         {
-            ScreenManager.AddScreen(new Minigame1Screen(e.PlayerIndex, true, 998, 998), e.PlayerIndex); // Bonus1
+            ScreenManager.AddScreen(new Minigame1Screen(e.PlayerIndex, true, AvDu.SITNUM_MINIGAME2_WIN, AvDu.SITNUM_MINIGAME2_LOSE), e.PlayerIndex); // Bonus1
         }
-        else if (sitNum == 22)
+        else if (sitNum == AvDu.SITNUM_MINIGAME3_START)
         {
-            ScreenManager.AddScreen(new Minigame2Screen(e.PlayerIndex, 11, 21), e.PlayerIndex); // act_11
+            ScreenManager.AddScreen(new Minigame2Screen(e.PlayerIndex, AvDu.SITNUM_MINIGAME3_WIN, AvDu.SITNUM_MINIGAME3_LOSE), e.PlayerIndex); // act_11
         }
         else
         {
