@@ -144,7 +144,6 @@ public class AvDu : Microsoft.Xna.Framework.Game
         ScreenManager = new ScreenManager();
         // Loads the situation list a second time, replacing the list from the earlier call.
         m_situations = SaveEtLoad.Load();
-        ContentManager GraphicsInitializer = new ContentManager(AvDu.Inst.Services, "Content");
         // This content manager is never unloaded, so the menu textures live for the whole run.
         ContentManager contentTemp = new ContentManager(AvDu.Inst.Services, "Content");        
         texMenu = contentTemp.Load<Texture2D>("Images\\SPLASHSCREEN_sans_items");

@@ -106,33 +106,27 @@ public class EndOfLevelCreator
 
     public static EndOfLevelManager Centered_Scary1()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary1, storyboard);
+        return new EndOfLevelManager(texScary1, CenteredScaryStoryboard());
     }
     public static EndOfLevelManager Centered_Scary2()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary2, storyboard);
+        return new EndOfLevelManager(texScary2, CenteredScaryStoryboard());
     }
     public static EndOfLevelManager Centered_Scary3()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary3, storyboard);
+        return new EndOfLevelManager(texScary3, CenteredScaryStoryboard());
     }
     public static EndOfLevelManager Centered_Scary4()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary4, storyboard);
+        return new EndOfLevelManager(texScary4, CenteredScaryStoryboard());
     }
     public static EndOfLevelManager Centered_Scary5()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary5, storyboard);
+        return new EndOfLevelManager(texScary5, CenteredScaryStoryboard());
     }
     public static EndOfLevelManager Centered_Scary6()
     {
-        Storyboard storyboard = CenteredScaryStoryboard();
-        return new EndOfLevelManager(texScary6, storyboard);
+        return new EndOfLevelManager(texScary6, CenteredScaryStoryboard());
     }
 
     /// <summary>

@@ -214,29 +214,24 @@ using Microsoft.Xna.Framework.Media;
                     }
                     if (m_buttonPressed == Buttons.A)
                     {
-                        int last = m_sitNum;
-                        // Converts the 1-based link to a 0-based index. `last` keeps the old index
-                        // so the image is looked up from the same link.
+                        // Converts the 1-based link to a 0-based index.
                         m_sitNum = AvDu.Inst.Situations[m_sitNum].a - 1;
-                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.Inst.Situations[last].a - 1].imageName));
+                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[m_sitNum].imageName));
                     }
                     else if (m_buttonPressed == Buttons.B)
                     {
-                        int last = m_sitNum;
                         m_sitNum = AvDu.Inst.Situations[m_sitNum].b - 1;
-                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.Inst.Situations[last].b - 1].imageName));
+                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[m_sitNum].imageName));
                     }
                     else if (m_buttonPressed == Buttons.X)
                     {
-                        int last = m_sitNum;
                         m_sitNum = AvDu.Inst.Situations[m_sitNum].x - 1;
-                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.Inst.Situations[last].x - 1].imageName));
+                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[m_sitNum].imageName));
                     }
                     else if (m_buttonPressed == Buttons.Y)
                     {
-                        int last = m_sitNum;
                         m_sitNum = AvDu.Inst.Situations[m_sitNum].y - 1;
-                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[AvDu.Inst.Situations[last].y - 1].imageName));
+                        refreshFromSitNum(new TexMan(AvDu.Inst.Situations[m_sitNum].imageName));
                     }
                     // Resets for the new situation: no pending press, and frame 0 restarts the
                     // fade-in and the animation.

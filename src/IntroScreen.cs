@@ -204,8 +204,7 @@ class IntroScreen : GameScreen
     {
         AvDu.Inst.GraphicsDevice.Clear(Color.Black);
 
-        SpriteBatch objectBatch = AvDu.Inst.SpriteBatch;
-        objectBatch.Begin();
+        AvDu.Inst.SpriteBatch.Begin();
 
         AvDu.Inst.SpriteBatch.Draw(AvDu.Inst.texIntro, new Rectangle(0, 0, 1280, 720), Color.White);
 

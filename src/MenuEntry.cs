@@ -60,10 +60,6 @@ public class MenuEntry
 
         if (isSelected)
         {
-            double time = gameTime.TotalGameTime.TotalSeconds;
-
-            float pulsate = (float)Math.Sin(time * 6) + 1;
-
             Texture2D select1 = AvDu.Inst.texMenuFee1;
 
             // Alternates texMenuFee1 and texMenuFee2, giving a two-frame animation with 5 updates

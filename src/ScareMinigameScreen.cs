@@ -193,8 +193,7 @@ public class ScareMinigameScreen : MenuScreen
         Vector3 VTaille = new Vector3(m_eolManager.Tex.Width/20.0f, m_eolManager.Tex.Height / 20.0f, 1);
         Vector3 VCenter = new Vector3(-VTaille.X, -VTaille.Y, 0);
 
-        OptimizedCube liquide = new OptimizedCube(new CUBE_SETUP(m_eolManager.Tex.Width, m_eolManager.Tex.Height, 1, 1), VTaille, VCenter, 0, -1, -1, -1, -1);
-        lc.Add(liquide);
+        lc.Add(new OptimizedCube(new CUBE_SETUP(m_eolManager.Tex.Width, m_eolManager.Tex.Height, 1, 1), VTaille, VCenter, 0, -1, -1, -1, -1));
 
         return lc;
     }
