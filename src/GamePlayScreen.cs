@@ -268,7 +268,7 @@ using Microsoft.Xna.Framework.Media;
                     int oneLoopDuration = oneLoopFramesNum * frameLength;
                     // Example: sequence "1232" with frameLength 5 gives a 20-frame loop, and frame
                     // 12 shows index 2 ('3'), which is image 2.
-                    int i = (int)Math.Floor((float)(m_currentFrameNum % oneLoopDuration) / (float)frameLength);
+                    int i = (int)Math.Floor((float)(m_currentFrameNum % oneLoopDuration) / frameLength);
                     int imageNum = int.Parse(animationSeq.Substring(i, 1)) - 1;
                     // Non-looping animations hold their last listed image after one pass.
                     if (!AvDu.Inst.Situations[m_sitNum].loopAnimation)

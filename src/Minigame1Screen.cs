@@ -489,14 +489,14 @@ public class Minigame1Screen : GameScreen
             // Only rectangles overlapping the camera are drawn. Each one stretches its texture to
             // the rectangle's size, so the purple and black textures can be any size.
             if (cr.Intersects(camera))
-                AvDu.Inst.SpriteBatch.Draw(texCubeMauve, new Vector2(lstPurple[i].X, lstPurple[i].Y - camera.Y), null, Color.White, 0, Vector2.Zero, new Vector2(lstPurple[i].Width / (float)texCubeMauve.Width, lstPurple[i].Height / (float)texCubeMauve.Height), SpriteEffects.None, 1f);
+                AvDu.Inst.SpriteBatch.Draw(texCubeMauve, new Vector2(lstPurple[i].X, lstPurple[i].Y - camera.Y), null, Color.White, 0, Vector2.Zero, new Vector2(lstPurple[i].Width / texCubeMauve.Width, lstPurple[i].Height / texCubeMauve.Height), SpriteEffects.None, 1f);
         }
 
         for (int i = 0; i < lstBlack.Count; i++)
         {
             RectangleF cr = lstBlack[i];
             if (cr.Intersects(camera))
-                AvDu.Inst.SpriteBatch.Draw(texCubeNoir, new Vector2(lstBlack[i].X, lstBlack[i].Y - camera.Y), null, Color.White, 0, Vector2.Zero, new Vector2(lstBlack[i].Width / (float)texCubeNoir.Width, lstBlack[i].Height / (float)texCubeNoir.Height), SpriteEffects.None, 1f);
+                AvDu.Inst.SpriteBatch.Draw(texCubeNoir, new Vector2(lstBlack[i].X, lstBlack[i].Y - camera.Y), null, Color.White, 0, Vector2.Zero, new Vector2(lstBlack[i].Width / texCubeNoir.Width, lstBlack[i].Height / texCubeNoir.Height), SpriteEffects.None, 1f);
         }
 
         if (m_shipGame)

@@ -298,7 +298,7 @@ public class ScareMinigameScreen : MenuScreen
         }
         // TransitionAlpha runs 0..255, so the volume follows the fade-out from 1 down to 0. It is
         // set in Draw, which still runs during the transition off, when HandleInput does not.
-        seiScary.Volume = (this.TransitionAlpha * 1.0f) / 255.0f;
+        seiScary.Volume = this.TransitionAlpha / 255.0f;
 
         // Black layer drawn with 255-TransitionAlpha opacity so the screen fades to black during
         // the one-second transition off.

@@ -131,7 +131,7 @@ public class Storyboard
         else
         {
             // Example: keys 10 and 30 with shake 0 and 4 at time 15 give blend 0.25 and shake 1.
-            float blend = (float)(time - min) / (float)(max - min);
+            float blend = (float)(time - min) / (max - min);
             float minShake = m_shakeItemsValue[m_shakeItemsKey.IndexOf(min)].Shake;
             float maxShake = m_shakeItemsValue[m_shakeItemsKey.IndexOf(max)].Shake;
 
@@ -192,7 +192,7 @@ public class Storyboard
         }
         else
         {
-            float blend = (float)(time - min) / (float)(max - min);
+            float blend = (float)(time - min) / (max - min);
             Vector4 minColor = m_colorItemsValue[m_colorItemsKey.IndexOf(min)].Color.ToVector4();
             Vector4 maxColor = m_colorItemsValue[m_colorItemsKey.IndexOf(max)].Color.ToVector4();
 
@@ -258,7 +258,7 @@ public class Storyboard
         }
         else
         {
-            float blend = (float)(time - min) / (float)(max - min);
+            float blend = (float)(time - min) / (max - min);
             Vector3 minCameraPosition = m_cameraItemsValue[minIdx].CameraPosition;
             Vector3 maxCameraPosition = m_cameraItemsValue[maxIdx].CameraPosition;
             Vector3 minCameraTargetPosition = new Vector3(m_cameraItemsValue[minIdx].CameraTargetPosition.X, m_cameraItemsValue[minIdx].CameraTargetPosition.Y, m_targetCameraPositionZ);
