@@ -87,10 +87,10 @@ public class MenuEntry
             Vector2 leftPos = new Vector2(position.X + texEnabled.Width / 2, position.Y);
 
             AvDu.Inst.SpriteBatch.Draw(select1, rightPos, leftRectangle, Color.White, 0,
-                        leftOrigin, new Vector2(1, 1), SpriteEffects.None, 1);
+                        leftOrigin, Vector2.One, SpriteEffects.None, 1);
 
             AvDu.Inst.SpriteBatch.Draw(select1, leftPos, rightRectangle, Color.White, 0,
-                        rightOrigin, new Vector2(1, 1), SpriteEffects.None, 1);
+                        rightOrigin, Vector2.One, SpriteEffects.None, 1);
         }
 
         if (enabled)

@@ -45,7 +45,7 @@ public class ScareMinigameScreen : MenuScreen
     {
         m_gs = gs;
 
-        TransitionOnTime = new TimeSpan(0, 0, 0, 0, 0);
+        TransitionOnTime = TimeSpan.Zero;
         TransitionOffTime = new TimeSpan(0, 0, 0, 1, 0);
 
         ControllingPlayer = controllingPlayer;
@@ -232,7 +232,7 @@ public class ScareMinigameScreen : MenuScreen
 
         m_imageDrawManager.Draw(AvDu.Inst.GraphicsDevice, m_effect, mlaVue, mlaProj);
         // The storyboard colour is drawn over the image to produce the black and white flashes.
-        AvDu.Inst.SpriteBatch.Draw(m_texColorOverlay, new Rectangle(0, 0, 1280, 720), Color.FromNonPremultiplied(255, 255, 255, 255));
+        AvDu.Inst.SpriteBatch.Draw(m_texColorOverlay, new Rectangle(0, 0, 1280, 720), Color.White);
         
 
         float colorRose = 0;
@@ -270,7 +270,7 @@ public class ScareMinigameScreen : MenuScreen
                 AvDu.Inst.SpriteBatch.Draw(
                     m_scareChallenge.ButtonsTexture[m_buttonIdx],
                     new Rectangle((int)(posX + colorRose * 275), (int)(posY + colorBlanche * 275), 275, 275),
-                    Color.FromNonPremultiplied(255, 255, 255, 255));
+                    Color.White);
 
             }
 

@@ -145,10 +145,10 @@ public class Storyboard
     /// </summary>
     private void CalculateOverlayColor(int time, out Color overlayColor)
     {
-        overlayColor = new Color(0, 0, 0, 0);
+        overlayColor = Color.Transparent;
         if (m_colorItemsKey.Count == 0)
         {
-            overlayColor = new Color(0, 0, 0, 0);
+            overlayColor = Color.Transparent;
             return;
         }
 
