@@ -83,13 +83,13 @@ public class MenuEntry
             // The left half of the marker is placed at the entry's left edge and the right half at
             // its right edge, with origins 60 pixels in from the split, so the two halves face
             // each other around the texture.
-            Vector2 rightPos = new Vector2(position.X - texEnabled.Width / 2, position.Y);
-            Vector2 leftPos = new Vector2(position.X + texEnabled.Width / 2, position.Y);
+            Vector2 leftPos = new Vector2(position.X - texEnabled.Width / 2, position.Y);
+            Vector2 rightPos = new Vector2(position.X + texEnabled.Width / 2, position.Y);
 
-            AvDu.Inst.SpriteBatch.Draw(select1, rightPos, leftRectangle, Color.White, 0,
+            AvDu.Inst.SpriteBatch.Draw(select1, leftPos, leftRectangle, Color.White, 0,
                         leftOrigin, Vector2.One, SpriteEffects.None, 1);
 
-            AvDu.Inst.SpriteBatch.Draw(select1, leftPos, rightRectangle, Color.White, 0,
+            AvDu.Inst.SpriteBatch.Draw(select1, rightPos, rightRectangle, Color.White, 0,
                         rightOrigin, Vector2.One, SpriteEffects.None, 1);
         }
 

@@ -235,8 +235,8 @@ public class ScareMinigameScreen : MenuScreen
         AvDu.Inst.SpriteBatch.Draw(m_texColorOverlay, new Rectangle(0, 0, 1280, 720), Color.White);
         
 
-        float colorRose = 0;
-        float colorBlanche = 0;
+        float slideX = 0;
+        float slideY = 0;
 
         int delaisEnFrame = 10;
 
@@ -247,29 +247,29 @@ public class ScareMinigameScreen : MenuScreen
 
                 // Frames already spent on the current step. For the first 10 frames the icon
                 // slides off centre toward its button's side, by force going from 1 down to 0.
-                int m_timeUsed = m_scareChallenge.Timings[m_buttonIdx] - m_timeLeft;
+                int timeUsed = m_scareChallenge.Timings[m_buttonIdx] - m_timeLeft;
 
-                if (m_timeUsed < delaisEnFrame)
+                if (timeUsed < delaisEnFrame)
                 {
-                    // Example: at m_timeUsed 4, force is (10-4)/10 = 0.6, an offset of 0.6*275 =
+                    // Example: at timeUsed 4, force is (10-4)/10 = 0.6, an offset of 0.6*275 =
                     // 165 pixels.
-                    float force = (delaisEnFrame - m_timeUsed) * 1.0f / delaisEnFrame;
+                    float force = (delaisEnFrame - timeUsed) * 1.0f / delaisEnFrame;
 
                     if (m_scareChallenge.Buttons[m_buttonIdx] == 1)
-                        colorBlanche = force;
+                        slideY = force;
                     if (m_scareChallenge.Buttons[m_buttonIdx] == 2)
-                        colorRose = force;
+                        slideX = force;
                     if (m_scareChallenge.Buttons[m_buttonIdx] == 3)
-                        colorRose = -force;
+                        slideX = -force;
                     if (m_scareChallenge.Buttons[m_buttonIdx] == 4)
-                        colorBlanche = -force;
+                        slideY = -force;
                 }
 
                 int posX = (1280 - 275) / 2;
                 int posY = (720 - 275) / 2;
                 AvDu.Inst.SpriteBatch.Draw(
                     m_scareChallenge.ButtonsTexture[m_buttonIdx],
-                    new Rectangle((int)(posX + colorRose * 275), (int)(posY + colorBlanche * 275), 275, 275),
+                    new Rectangle((int)(posX + slideX * 275), (int)(posY + slideY * 275), 275, 275),
                     Color.White);
 
             }
@@ -291,7 +291,7 @@ public class ScareMinigameScreen : MenuScreen
 
                 AvDu.Inst.SpriteBatch.Draw(
                     m_scareChallenge.ButtonsTexture[m_buttonIdx + 1],
-                    new Rectangle((int)(posXSucc + colorRose * 275), (int)(posYSucc + colorBlanche * 275), 150, 150),
+                    new Rectangle((int)(posXSucc + slideX * 275), (int)(posYSucc + slideY * 275), 150, 150),
                     Color.FromNonPremultiplied(255, 255, 255, 75));
             }
 
